@@ -1,0 +1,20 @@
+using GoogleMobileAds.Api;
+
+namespace GoogleMobileAds.Common
+{
+    /// <summary>
+    /// IsLoaded lets callers check readiness before calling ShowInterstitial.
+    /// </summary>
+    internal interface IGoogleMobileAdsInterstitialClient
+    {
+        void CreateInterstitialAd(string adUnitId);
+
+        void LoadAd(AdRequest request);
+
+        bool IsLoaded();
+
+        void ShowInterstitial();
+
+        void DestroyInterstitial();
+    }
+}
