@@ -377,9 +377,9 @@ public class StageHandler : MonoBehaviour
 		
 		//Level-up if necessary.
 		if ((numScreensScored % stagesPerLevel) == 0) {
+			currentLevel++;
 			//Award a level-up achievement for the new level.
 			googleServiceManager.awardLevel(currentLevel);
-			currentLevel++;
 			animateLevelChange();
 			levelUp = true;
 			// Cleared before toughLevelUp, so the speed-up text only shows when this level-up
