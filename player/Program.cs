@@ -20,7 +20,11 @@ public static class Program
 		Engine.loadLevel (0);
 		string line;
 		while (!Engine.quitting && (line = Console.ReadLine ()) != null) {
-			run (line);
+			try {
+				run (line);
+			} catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException) {
+				Console.WriteLine ("Bad command: " + line);
+			}
 		}
 	}
 

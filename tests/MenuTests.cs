@@ -64,9 +64,11 @@ public class MenuTests : GameTest
 		run ("send Main Menu logIn", "frames 1");
 		assertSignedIn (false);
 
+		preferences.setSignedInBefore (false);
 		Social.localUser.refuseSignIn = false;
 		run ("send Main Menu logIn", "frames 1");
 		assertSignedIn (true);
+		Assert.True (preferences.getSignedInBefore ());
 	}
 
 	private static void assertSignedIn (bool signedIn)
@@ -115,7 +117,9 @@ public class MenuTests : GameTest
 
 		startGame ();
 		run ("send GameController quit");
-		Assert.EndsWith ("Application.Quit" + Environment.NewLine, printed ());
+		quitting = printed ();
+		Assert.Contains (MAIN_MENU_BANNER + "destroyed", quitting);
+		Assert.EndsWith ("Application.Quit" + Environment.NewLine, quitting);
 		Assert.True (Engine.quitting);
 	}
 

@@ -5,8 +5,6 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		private float? aspectSet;
-
 		public float orthographicSize = 5;
 		public Matrix4x4 projectionMatrix = Matrix4x4.Scale (new Vector3 (1, 1, 1));
 
@@ -26,11 +24,10 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Screen width over height unless set.
+		/// Screen width over height.
 		/// </summary>
 		public float aspect {
-			get { return aspectSet ?? (float)Screen.width / Screen.height; }
-			set { aspectSet = value; }
+			get { return (float)Screen.width / Screen.height; }
 		}
 
 		/// <summary>

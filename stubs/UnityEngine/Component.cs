@@ -21,10 +21,6 @@ namespace UnityEngine
 			set { owner.name = value; }
 		}
 
-		public string tag {
-			get { return owner.tag; }
-		}
-
 		public T GetComponent<T> () where T : Component
 		{
 			return owner.GetComponent<T> ();

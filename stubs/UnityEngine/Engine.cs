@@ -102,9 +102,8 @@ namespace UnityEngine
 				}
 			}
 			foreach (GameObject gameObject in objects) {
-				Transform parent = gameObject.transform.parentTransform;
-				if (gameObject.destroyed && (object)parent != null && !parent.destroyed) {
-					parent.children.Remove (gameObject.transform);
+				if (gameObject.destroyed) {
+					detach (gameObject);
 				}
 			}
 			objects.RemoveAll (gameObject => gameObject.destroyed);
@@ -151,7 +150,7 @@ namespace UnityEngine
 		private static void runRoutines ()
 		{
 			foreach (Routine routine in new List<Routine> (routines)) {
-				if (routine.owner.destroyed || routine.owner.gameObject.destroyed) {
+				if (routine.owner.destroyed) {
 					routines.Remove (routine);
 				} else if (routine.frameStarted != frameCount && (routine.waitingFor == null || routine.waitingFor.done) && step (routine)) {
 					routines.Remove (routine);
@@ -185,11 +184,18 @@ namespace UnityEngine
 			}
 			mark (gameObject);
 			if (immediate) {
-				Transform parent = gameObject.transform.parentTransform;
-				if ((object)parent != null) {
-					parent.children.Remove (gameObject.transform);
-				}
-				objects.RemoveAll (each => each.destroyed);
+				detach (gameObject);
+				List<GameObject> hierarchy = new List<GameObject> ();
+				collect (gameObject, hierarchy);
+				objects.RemoveAll (hierarchy.Contains);
+			}
+		}
+
+		private static void detach (GameObject gameObject)
+		{
+			Transform parent = gameObject.transform.parentTransform;
+			if ((object)parent != null && !parent.destroyed) {
+				parent.children.Remove (gameObject.transform);
 			}
 		}
 
