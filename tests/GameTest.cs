@@ -97,10 +97,20 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
-	/// Sets a [SerializeField] as a scene can.
+	/// Sets a [SerializeField] as a scene can, or reads it as the inspector does.
 	/// </summary>
 	protected static void setSerialized (object target, string field, object value)
 	{
-		target.GetType ().GetField (field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue (target, value);
+		serialized (target, field).SetValue (target, value);
+	}
+
+	protected static object getSerialized (object target, string field)
+	{
+		return serialized (target, field).GetValue (target);
+	}
+
+	private static FieldInfo serialized (object target, string field)
+	{
+		return target.GetType ().GetField (field, BindingFlags.Instance | BindingFlags.NonPublic);
 	}
 }

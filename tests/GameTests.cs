@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Reflection;
 using AssemblyCSharp;
 using UnityEngine;
 using UnityEngine.UI;
@@ -344,7 +342,7 @@ public class GameTests : GameTest
 			Assert.Contains ("Scene Camera: " + turns [i], printed ());
 			Assert.Equal (names [i], text ("LevelValue"));
 			// From the third tough level on, every level up to the one loaded is in the pool.
-			Assert.Equal (i >= 2 ? 5 : 2, typeof(StageHandler).GetField ("stageWindowSize", BindingFlags.Instance | BindingFlags.NonPublic).GetValue (stageHandler));
+			Assert.Equal (i >= 2 ? 5 : 2, getSerialized (stageHandler, "stageWindowSize"));
 			if (i == 0) {
 				Assert.Equal (0.75f * 1.2f, cameraController.Speed, 4);
 				Assert.NotNull (GameObject.Find ("SpeedUpText(Clone)"));
