@@ -26,6 +26,9 @@ public static class Levels
 	{
 		Engine.registerLevel (0, testScene ? (Action)buildTestScene : buildMainMenu);
 		Engine.registerLevel (1, buildGame);
+		// As the project's settings order them: the laser retraces a stage that StageHandler
+		// loads in the next frame, once the stage has started.
+		Engine.setExecutionOrder (typeof(StageHandler), 1);
 	}
 
 	private static void buildMainMenu ()
@@ -217,6 +220,8 @@ public static class Levels
 		PrefabBoxRotator rotator = spinStage.AddComponent<PrefabBoxRotator> ();
 		rotator.includeNullRotate = true;
 		rotator.includeRandomRotate = true;
+		rotator.includeGradualRotate = true;
+		rotator.includeFixed30Rotate = true;
 		rotator.includeFixed45Rotate = true;
 		rotator.nameFragment = "Spinner";
 		wall ("WallSpinnerLeft", spinStage, new Vector3 (-4, -3), new Vector3 (2, 0.5f));

@@ -87,13 +87,12 @@ public abstract class GameTest : IDisposable
 
 	/// <summary>
 	/// Once the third stage has loaded, draws the two mirrors that lead the beam up and over the
-	/// opener's wall; it then runs on at y = height.
+	/// opener's wall; it then runs on at y = 3.
 	/// </summary>
-	protected static void drawMirrorsThroughGap (int height = 3)
+	protected static void drawMirrorsThroughGap ()
 	{
-		int up = 108 * (height - 3);
 		run ("frames 130", "press 648 432", "drag 760 540", "release 864 648",
-			"press 648 " + (756 + up), "drag 760 " + (860 + up), "release 864 " + (972 + up));
+			"press 648 756", "drag 760 860", "release 864 972");
 	}
 
 	/// <summary>

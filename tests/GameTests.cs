@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using AssemblyCSharp;
 using UnityEngine;
 using UnityEngine.UI;
@@ -27,6 +28,21 @@ public class GameTests : GameTest
 	{
 		GameObject stage = (GameObject)UnityEngine.Object.Instantiate (Levels.stages [level - 1] [0]);
 		stage.transform.position = new Vector3 (x, 0);
+		return stage;
+	}
+
+	/// <summary>
+	/// Places the level's stage again, as StageHandler does, until its Start has randomly made the
+	/// case wanted (at most 50 times).
+	/// </summary>
+	private static GameObject placeStageUntil (int level, Func<GameObject, bool> wanted)
+	{
+		GameObject stage;
+		int tries = 0;
+		do {
+			stage = placeStage (level, 20);
+			Program.run ("frames 1");
+		} while (!wanted (stage) && ++tries < 50);
 		return stage;
 	}
 
@@ -144,22 +160,63 @@ public class GameTests : GameTest
 	}
 
 	[Fact]
-	public void theBeamPopsABonusBubbleAndItsPointsAreAddedAndShown ()
+	public void aBubbleOnAStageLoadedUnderTheBeamPopsOnceStartedAndItsPointsAreAddedAndShown ()
 	{
 		startGame ();
-		GameObject bubble;
-		do {
-			placeStage (2, 20);
+		drawMirrorsThroughGap ();
+		run ("frames 3");
+		BonusBubble prefabBubble = Levels.stages [1] [0].GetComponentInChildren<BonusBubble> ();
+		setSerialized (prefabBubble, "displayProbability", 0f);
+		setSerialized (stageHandler, "currentLevelToLoad", 2);
+		setSerialized (stageHandler, "stageWindowSize", 1);
+		// Once the camera has left the opener, a check loads a bubble stage whose bubble hides.
+		for (int i = 0; i < 900 && GameObject.Find ("Bubble(Clone)") == null; i++) {
+			run ("frames 1");
+		}
+		// With the camera stopped in the next stage, the next check, two seconds on, loads one
+		// whose bubble shows, at x = 88.9, where the beam will run.
+		setSerialized (prefabBubble, "displayProbability", 1f);
+		cameraController.Speed = 0;
+		cameraController.SceneCamera.transform.position = new Vector3 (30, 0, -10);
+		run ("send BonusScoreText makeHideable", "send BonusScoreText hide", "frames 3");
+		// Two mirrors lift the beam to the bubbles' height; the second is held, so no stage scores.
+		run ("press 1662 810", "release 1770 918", "press 1662 918", "drag 1770 1026");
+		int score = game.Score;
+		GameObject bubble = null;
+		for (int i = 0; i < 130 && bubble == null; i++) {
 			run ("frames 1");
 			bubble = GameObject.Find ("BonusBubble");
-		} while (bubble == null);
-		int points = int.Parse (bubble.GetComponentInChildren<TextMesh> ().text);
+		}
+		run ("frames 1");
+		string bonus = text ("BonusScoreText");
+		int scored = game.Score;
+		run ("release 1770 1026");
 
-		drawMirrorsThroughGap (4);
+		int points = int.Parse (bubble.GetComponentInChildren<TextMesh> ().text);
 		Assert.Contains ("StarBurst: particles", printed ());
-		Assert.False (bubble.GetComponentInChildren<BoxCollider2D> ().enabled);
-		Assert.Equal (points + 1100, game.Score);
-		Assert.Equal ((points + 1100).ToString (), text ("BonusScoreText"));
+		Assert.Equal (score + points, scored);
+		Assert.Equal (points.ToString (), bonus);
+	}
+
+	[Fact]
+	public void stagesFlipWithTheirSignsUprightOrTurnedForLeftHandsAndBoxRotatorsTurnTheirNamedChildren ()
+	{
+		startGame ();
+		// Flipped in X: the wall below is mirrored above, and the sign (the last child) is upright.
+		GameObject stage = placeStageUntil (4, flip => flip.GetComponentInChildren<BoxCollider2D> ().transform.position.y > 0);
+		Assert.Equal (3.5f, stage.GetComponentInChildren<BoxCollider2D> ().transform.position.y, 3);
+		Assert.Equal (Quaternion.identity, stage.transform.Cast<Transform> ().Last ().rotation);
+
+		// Left-handed, an unflipped stage's sign is turned about y as well.
+		startGame (leftHanded: true);
+		stage = placeStageUntil (4, flip => flip.transform.rotation.Equals (Quaternion.identity));
+		Assert.Equal (1, Math.Abs (stage.transform.Cast<Transform> ().Last ().rotation.y), 3);
+
+		// Only the child whose name holds the fragment turns.
+		Levels.stages [4] [0].GetComponent<PrefabBoxRotator> ().nameFragment = "Left";
+		stage = placeStageUntil (5, spinners => spinners.GetComponentInChildren<BoxCollider2D> ().transform.rotation.z != 0);
+		Assert.NotEqual (0, stage.GetComponentInChildren<BoxCollider2D> ().transform.rotation.z);
+		Assert.Equal (Quaternion.identity, stage.transform.Cast<Transform> ().Last ().rotation);
 	}
 
 	[Fact]

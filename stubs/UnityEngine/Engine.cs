@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -27,6 +28,7 @@ namespace UnityEngine
 		internal static readonly List<GameObject> objects = new List<GameObject> ();
 		private static readonly Dictionary<int, Action> levels = new Dictionary<int, Action> ();
 		private static readonly Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo> ();
+		private static readonly Dictionary<Type, int> executionOrder = new Dictionary<Type, int> ();
 		private static List<Routine> routines = new List<Routine> ();
 		private static bool building;
 		private static int pendingLevel = -1;
@@ -40,6 +42,15 @@ namespace UnityEngine
 		public static void registerLevel (int index, Action build)
 		{
 			levels [index] = build;
+		}
+
+		/// <summary>
+		/// The project's script execution order: Update goes to scripts of a lower order first (0
+		/// unless set), and to scripts of equal order in scene order.
+		/// </summary>
+		public static void setExecutionOrder (Type type, int order)
+		{
+			executionOrder [type] = order;
 		}
 
 		/// <summary>
@@ -90,7 +101,7 @@ namespace UnityEngine
 					}
 				}
 			}
-			foreach (MonoBehaviour script in scripts ()) {
+			foreach (MonoBehaviour script in scripts ().OrderBy (each => executionOrder.GetValueOrDefault (each.GetType ()))) {
 				if (live (script) && script.started) {
 					send (script, "Update");
 				}
