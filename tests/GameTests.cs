@@ -41,7 +41,7 @@ public class GameTests : GameTest
 		int tries = 0;
 		do {
 			stage = placeStage (level, 20);
-			Program.run ("frames 1");
+			run ("frames 1");
 		} while (!wanted (stage) && ++tries < 50);
 		return stage;
 	}
