@@ -69,6 +69,7 @@ public class GuiController : MonoBehaviour
 	private Button signInButton;
 
 	private Text scoreTextText;
+	private int displayedScore;
 
 	void Awake ()
 	{
@@ -102,6 +103,7 @@ public class GuiController : MonoBehaviour
 		bonusScoreText.transform.position = bonusTextPosition;
 		
 		scoreTextText = scoreText.GetComponent<Text>();
+		displayedScore = gameParams.Score;
 		scoreTextText.text = gameParams.Score.ToString();
 
 		// Left-handed mode reflects the x position about world x = 0 and turns the text 180
@@ -215,9 +217,9 @@ public class GuiController : MonoBehaviour
 			bonusScoreTextText.text = bonusScoreController.CurrentBonus.ToString ();
 			bonusTextAnimator.SetTrigger ("showBonus");
 		}
-		// The animation must capture the score before it is increased; the stored Score is updated
-		// at once while the label catches up.
-		StartCoroutine (animateAddPoints (gameParams.Score, points));
+		// The stored Score is updated at once while the label catches up; animations that overlap
+		// add to the same displayed score, so the label ends at the stored Score.
+		StartCoroutine (animateAddPoints (points));
 		gameParams.Score = gameParams.Score + points;
 	}
 
@@ -259,9 +261,8 @@ public class GuiController : MonoBehaviour
 	/// 0.5 × 300) = 10, at 20 steps a second, taking 1.5 s. Each step adds at least 1 and never
 	/// more than what remains. Zero or negative points leave the label unchanged.
 	/// </summary>
-	private IEnumerator animateAddPoints (int initialScore, int points)
+	private IEnumerator animateAddPoints (int points)
 	{
-		int displayedScore = initialScore;
 		int totalPointsToAdd = points;
 		int pointsYetToAdd = points;
 		// Each step spans 3 frames while deltaTime covers one, so the time is divided by 3 to keep

@@ -62,9 +62,10 @@ public class MainMenu : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		// GetKey is true every frame the key is held. canQuitUsingEscape stays false until 0.1 s
-		// after the options panel closes, so one press can't close the panel and then quit.
-		if(Input.GetKey(KeyCode.Escape))
+		// GetKeyDown is true only in the frame the key goes down, so one press, however long it is
+		// held, can't close the panel and then quit. canQuitUsingEscape stays false until 0.1 s
+		// after the options panel closes.
+		if(Input.GetKeyDown(KeyCode.Escape))
 		{
 			if(optionsPanel.activeSelf)
 			{

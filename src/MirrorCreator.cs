@@ -215,7 +215,7 @@ public class MirrorCreator : MonoBehaviour
 		}		
 		
 		//Only make calls if one of the buttons has been pressed
-		if(buttonDown || button  || buttonUp)
+		if((buttonDown || button  || buttonUp) && mirrorLineBeingDrawn != null)
 		{
 			mirrorLineBeingDrawn.Draw3D();
 		}
@@ -280,13 +280,18 @@ public class MirrorCreator : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Both lists drop the entries before VectorLine.Destroy destroys the line and the mirror
-	/// object.
+	/// Both lists and the map drop the entries before VectorLine.Destroy destroys the line and the
+	/// mirror object. A line still being drawn is let go, so it isn't drawn again.
 	/// </summary>
 	private void	destroyMirror(GameObject mirror, VectorLine mirrorVectorLine)
 	{
 		mirrors.Remove(mirror);
 		mirrorVectorLines.Remove(mirrorVectorLine);
+		vectorObjectToMirror.Remove(mirrorVectorLine.vectorObject);
+		if(mirrorVectorLine == mirrorLineBeingDrawn)
+		{
+			mirrorLineBeingDrawn = null;
+		}
 		VectorLine.Destroy(ref mirrorVectorLine, mirror);
 	}
 	
@@ -313,6 +318,7 @@ public class MirrorCreator : MonoBehaviour
 				{
 					//Colliding with the left edge - remove
 					destroyMirror(mirrors[i], mirrorLine);
+					i--;
 				}
 			}
 		}

@@ -61,8 +61,8 @@ public class PrefabBoxRotator : MonoBehaviour {
 			allowedRotators.Add(new ChildRotatorFixed45Angles(nameFragment));
 		}
 		
-		//Pick a rotator and go with it
-		ChildRotator rotator		= allowedRotators[Random.Range(0, allowedRotators.Count)];
+		//Pick a rotator and go with it; with none allowed, nothing turns
+		ChildRotator rotator		= allowedRotators.Count > 0 ? allowedRotators[Random.Range(0, allowedRotators.Count)] : null;
 		
 		if(rotator != null)
 		{

@@ -95,6 +95,8 @@ public class Tutorial : MonoBehaviour {
 	}
 	
 	public void endTutorial() {
+		// Stops the auto-hide, so a Finish pressed before it ends the tutorial once.
+		StopAllCoroutines();
 		tutorialPanel.SetActive(false);
 		cameraController.Scroll = true;
 		guiController.showGoText(0);

@@ -85,6 +85,15 @@ public class GameTests : GameTest
 		Assert.False (panel.activeSelf);
 		Assert.False (preferences.getTutorial ());
 		Assert.Contains ("GoText: show", printed ());
+
+		// Finish pressed before the auto-hide ends the tutorial once.
+		startGame (tutorial: true);
+		run ("send GameController moveToNextPhase", "send GameController moveToNextPhase");
+		drawMirrorsThroughGap ();
+		run ("send GameController moveToNextPhase");
+		Assert.Contains ("GoText: show", printed ());
+		run ("frames 310");
+		Assert.DoesNotContain ("GoText: show", printed ());
 	}
 
 	[Fact]
@@ -103,7 +112,8 @@ public class GameTests : GameTest
 		Assert.Equal (3, Math.Sqrt (Math.Pow (ends [1].x - ends [0].x, 2) + Math.Pow (ends [1].y - ends [0].y, 2)), 3);
 		Assert.Equal ("2", text ("MirrorsValue"));
 
-		run ("send GameController undo");
+		// Undo while a mirror is being drawn takes it and the last one; the held line isn't drawn.
+		run ("press 700 500", "drag 750 550", "send GameController undo", "drag 760 560", "release 770 570");
 		Assert.Single (creator.Mirrors);
 		Assert.Equal ("1", text ("MirrorsValue"));
 		cameraController.Speed = 20;
@@ -217,6 +227,14 @@ public class GameTests : GameTest
 		stage = placeStageUntil (5, spinners => spinners.GetComponentInChildren<BoxCollider2D> ().transform.rotation.z != 0);
 		Assert.NotEqual (0, stage.GetComponentInChildren<BoxCollider2D> ().transform.rotation.z);
 		Assert.Equal (Quaternion.identity, stage.transform.Cast<Transform> ().Last ().rotation);
+
+		// With no null rotate and every rotator above the level, none turns.
+		PrefabBoxRotator rotator = Levels.stages [4] [0].GetComponent<PrefabBoxRotator> ();
+		rotator.includeNullRotate = false;
+		rotator.randomRotateLevel = rotator.gradualRotateLevel = rotator.fixed30RotateLevel = rotator.fixed45RotateLevel = 2;
+		stage = placeStage (5, 20);
+		run ("frames 1");
+		Assert.Equal (Quaternion.identity, stage.GetComponentInChildren<BoxCollider2D> ().transform.rotation);
 	}
 
 	[Fact]
@@ -316,6 +334,12 @@ public class GameTests : GameTest
 		Assert.Equal ("1500", text ("BonusScoreText"));
 		run ("send BonusScoreText makeHideable", "send BonusScoreText hide");
 		Assert.Equal ("0", text ("BonusScoreText"));
+
+		// A smaller addition that ends first leaves the label at the stored score.
+		run ("frames 20");
+		gui.addPoints (10, false);
+		run ("frames 200");
+		Assert.Equal ("2710", text ("ScoreText"));
 	}
 
 	[Fact]

@@ -104,7 +104,11 @@ public class MenuTests : GameTest
 	public void quitTidiesUpTheAdsAndQuitsFromTheMenuAndTheGameOverBoard ()
 	{
 		Engine.loadLevel (0);
-		run ("frames 1", "send Main Menu showOptionsPanel", "key Escape", "key Escape");
+		run ("frames 1", "send Main Menu showOptionsPanel");
+		// Escape held past the 0.1 s closes the panel only.
+		for (int i = 0; i < 12; i++) {
+			run ("key Escape");
+		}
 		Assert.False (find ("OptionsPanel").activeSelf);
 		Assert.DoesNotContain ("Application.Quit", printed ());
 

@@ -65,5 +65,10 @@ namespace UnityEngine
 		{
 			return Engine.startCoroutine (this, routine);
 		}
+
+		public void StopAllCoroutines ()
+		{
+			Engine.stopCoroutines (this);
+		}
 	}
 }

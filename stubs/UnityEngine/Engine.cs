@@ -154,6 +154,11 @@ namespace UnityEngine
 			return routine.handle;
 		}
 
+		internal static void stopCoroutines (MonoBehaviour owner)
+		{
+			routines.RemoveAll (routine => (object)routine.owner == owner);
+		}
+
 		/// <summary>
 		/// Resumes each coroutine whose wait is over, once a frame; one that waits on another
 		/// resumes in the frame that the other ends.

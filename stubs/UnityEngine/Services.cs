@@ -52,6 +52,7 @@ namespace UnityEngine
 	{
 		private static bool held, down, up;
 		private static readonly HashSet<KeyCode> keys = new HashSet<KeyCode> ();
+		private static readonly HashSet<KeyCode> keysBefore = new HashSet<KeyCode> ();
 
 		public static Vector3 mousePosition { get; set; }
 
@@ -75,6 +76,14 @@ namespace UnityEngine
 			return keys.Contains (key);
 		}
 
+		/// <summary>
+		/// True in the frame the key is held after a frame it wasn't.
+		/// </summary>
+		public static bool GetKeyDown (KeyCode key)
+		{
+			return keys.Contains (key) && !keysBefore.Contains (key);
+		}
+
 		public static void setButton (bool pressed)
 		{
 			down = pressed && !held;
@@ -91,6 +100,8 @@ namespace UnityEngine
 		{
 			down = false;
 			up = false;
+			keysBefore.Clear ();
+			keysBefore.UnionWith (keys);
 			keys.Clear ();
 		}
 	}

@@ -75,10 +75,14 @@ namespace Vectrosity
 		}
 
 		/// <summary>
-		/// Refreshes the collider from the points up to drawEnd.
+		/// Refreshes the collider from the points up to drawEnd. A destroyed line throws, as a
+		/// destroyed object does in Unity.
 		/// </summary>
 		public void Draw ()
 		{
+			if (vectorObject == null) {
+				throw new System.InvalidOperationException ("VectorLine " + vectorObject.name + ": drawn after it was destroyed");
+			}
 			if (edge != null) {
 				Vector2[] points = new Vector2[drawEnd + 1];
 				for (int i = 0; i <= drawEnd; i++) {
