@@ -17,11 +17,11 @@ public class ChildRotatorGradual : ChildRotator
 	{
 		foreach (Transform childTransform in transform) {
 			if (childTransform.name.Contains (nameFragment)) {
-				float CONSTANT_1 = 7.03125f;
-				float CONSTANT_2 = 6.4f;
+				float DEGREES_PER_UNIT = 7.03125f;
+				float ZERO_ANGLE_OFFSET = 6.4f;
 				// Angle grows linearly with world x: 7.03125 * 6.4 = 45 degrees at x = 0, zero at
 				// x = -6.4.
-				float angle = CONSTANT_1 * (CONSTANT_2 + childTransform.position.x);
+				float angle = DEGREES_PER_UNIT * (ZERO_ANGLE_OFFSET + childTransform.position.x);
 				childTransform.transform.Rotate (0, 0, angle);
 			}
 		}

@@ -273,10 +273,10 @@ public class MirrorCreator : MonoBehaviour
 	/// </summary>
 	public GameObject VectorObjectToMirror(GameObject vectorObject)
 	{
-		GameObject  gameObject	= null;
-		vectorObjectToMirror.TryGetValue(vectorObject, out gameObject);
+		GameObject  mirror	= null;
+		vectorObjectToMirror.TryGetValue(vectorObject, out mirror);
 	
-		return gameObject;
+		return mirror;
 	}
 	
 	/// <summary>

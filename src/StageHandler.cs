@@ -404,9 +404,9 @@ public class StageHandler : MonoBehaviour
 	private void toughLevelUp() {
         // With five stage lists, levels 6, 7, 8 and 9 give 1, 2, 3 and 0, and the cycle repeats.
         // Every fourth level multiplies the speed by 1.2 again, so the speed-ups compound.
-        int diffculty = currentLevel - stages.Count;
-        int spdUp = 4;
-        int mod = diffculty % spdUp;
+        int difficulty = currentLevel - stages.Count;
+        int levelsPerSpeedUp = 4;
+        int mod = difficulty % levelsPerSpeedUp;
         if (mod == 1) {
             cameraController.Speed *= 1.2f;
             spedUp = true;
