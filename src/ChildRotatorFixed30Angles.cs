@@ -26,7 +26,7 @@ public class ChildRotatorFixed30Angles : ChildRotator
 			if (childTransform.name.Contains (nameFragment)) {
 				// Picks 0, 30 or 60 uniformly; Rotate adds to the current rotation, so repeated
 				// calls accumulate.
-				childTransform.transform.Rotate (0, 0, knownAngles [UnityEngine.Random.Range (0, knownAngles.Count)]);
+				childTransform.Rotate (0, 0, knownAngles [UnityEngine.Random.Range (0, knownAngles.Count)]);
 			}
 		}
 	}

@@ -27,7 +27,7 @@ public class ChildRotatorFixed45Angles : ChildRotator
 			if (childTransform.name.Contains (nameFragment)) {
 				// Picks 0, 45, 90 or 135 uniformly; Rotate adds to the current rotation, so
 				// repeated calls accumulate.
-				childTransform.transform.Rotate (0, 0, knownAngles [UnityEngine.Random.Range (0, knownAngles.Count)]);
+				childTransform.Rotate (0, 0, knownAngles [UnityEngine.Random.Range (0, knownAngles.Count)]);
 			}
 		}
 	}

@@ -22,7 +22,7 @@ public class ChildRotatorGradual : ChildRotator
 				// Angle grows linearly with world x: 7.03125 * 6.4 = 45 degrees at x = 0, zero at
 				// x = -6.4.
 				float angle = DEGREES_PER_UNIT * (ZERO_ANGLE_OFFSET + childTransform.position.x);
-				childTransform.transform.Rotate (0, 0, angle);
+				childTransform.Rotate (0, 0, angle);
 			}
 		}
 	}

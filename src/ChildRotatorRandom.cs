@@ -19,7 +19,7 @@ public class ChildRotatorRandom : ChildRotator
 			if (childTransform.name.Contains (nameFragment)) {
 				// Adds a uniform 0 to 90 degrees to the existing rotation, so repeated calls
 				// accumulate.
-				childTransform.transform.Rotate (0, 0, UnityEngine.Random.value * 90f);
+				childTransform.Rotate (0, 0, UnityEngine.Random.value * 90f);
 			}
 		}
 	}

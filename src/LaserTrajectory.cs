@@ -285,7 +285,7 @@ public class LaserTrajectory : MonoBehaviour
 		if(numLaserParts < MAX_LASER_PARTS && objectHit != null && objectHitActual != null)
 		{
 			laserParams.HitMirrors[numLaserParts] = objectHitActual;
-			reflectLaserPart(objectHitActual, (Vector3) hit.normal, (Vector3) hit.point);	//Make the seg
+			reflectLaserPart(objectHitActual, hit.normal, hit.point);	//Make the seg
 		}
 		else
 		{

@@ -346,7 +346,7 @@ public class MirrorCreator : MonoBehaviour
 		
 		if(indexOfLastMirror >= 0)
 		{
-			GameObject	mirror			= mirrors[mirrors.Count-1];
+			GameObject	mirror			= mirrors[indexOfLastMirror];
 			
 			if(mirror != null)
 			{

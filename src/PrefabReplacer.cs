@@ -36,7 +36,6 @@ public class PrefabReplacer : MonoBehaviour
 		Transform parent = gameObject.transform;
 		foreach (Transform child in gameObject.transform) {
 			GameObject childGO = child.gameObject;
-			Transform childTransform = childGO.transform;
 			String name = childGO.name;
 			GameObject prefab = null;
 			this.namedPrefabs.TryGetValue (name, out prefab);
@@ -46,11 +45,11 @@ public class PrefabReplacer : MonoBehaviour
 				Transform replacerTransform = replacer.transform;
 				// Only x and y come from the old child. The prefab keeps its own z so its depth
 				// layering is unchanged.
-				replacerTransform.position = new Vector3 (childTransform.position.x,
-					childTransform.position.y,
+				replacerTransform.position = new Vector3 (child.position.x,
+					child.position.y,
 					replacerTransform.position.z);
-				replacerTransform.rotation = childTransform.rotation;
-				replacerTransform.localScale = childTransform.localScale;
+				replacerTransform.rotation = child.rotation;
+				replacerTransform.localScale = child.localScale;
 				toBeDestroyed.Add (childGO);
 				replacer.name = name;
 				

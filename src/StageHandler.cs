@@ -323,7 +323,7 @@ public class StageHandler : MonoBehaviour
 
     private void loadDivider(int num)
     {
-        GameObject newBoundary = (GameObject)(GameObject.Instantiate(boundary));
+        GameObject newBoundary = (GameObject)GameObject.Instantiate(boundary);
         dividers.Enqueue(newBoundary);
         newBoundary.transform.position = new Vector3(stageUnitsWidth * num - halfStageUnitsWidth, 0, DIVIDER_Z_POS);
     }

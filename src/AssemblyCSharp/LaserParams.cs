@@ -43,8 +43,7 @@ namespace AssemblyCSharp
 		public int Width {
 			get {
 				if (width == 0) {
-					int screenHeight = Screen.height;
-					width = Mathf.CeilToInt (LASER_FRACTION_HEIGHT * screenHeight);
+					width = Mathf.CeilToInt (LASER_FRACTION_HEIGHT * Screen.height);
 				}
 				return width;
 			}

@@ -46,8 +46,7 @@ namespace AssemblyCSharp
 			{
 				if(width == 0)
 				{
-					int screenHeight = Screen.height;
-					width	= Mathf.CeilToInt(MIRROR_FRACTION_HEIGHT*screenHeight);
+					width	= Mathf.CeilToInt(MIRROR_FRACTION_HEIGHT*Screen.height);
 				}
 				
 				return width;
