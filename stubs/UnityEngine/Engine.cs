@@ -161,11 +161,14 @@ namespace UnityEngine
 
 		/// <summary>
 		/// Resumes each coroutine whose wait is over, once a frame; one that waits on another
-		/// resumes in the frame that the other ends.
+		/// resumes in the frame that the other ends, and one stopped earlier in the frame doesn't.
 		/// </summary>
 		private static void runRoutines ()
 		{
 			foreach (Routine routine in new List<Routine> (routines)) {
+				if (!routines.Contains (routine)) {
+					continue;
+				}
 				if (routine.owner.destroyed) {
 					routines.Remove (routine);
 				} else if (routine.frameStarted != frameCount && (routine.waitingFor == null || routine.waitingFor.done) && step (routine)) {
